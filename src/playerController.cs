@@ -257,17 +257,17 @@ public class playerController : MonoBehaviour {
         // orient opposite direction
         animator.SetInteger("Direction", (animator.GetInteger("Direction") + 2) % 4);
 
-        if( coll.gameObject.tag.Equals("Entity") ) {
+        // Both citizens get this callback. Only the one nearer the world origin handles the meeting,
+        // so it counts once and shows one popup; with equal distances neither does.
+        if( coll.gameObject.tag.Equals("Entity")
+        && t.position.sqrMagnitude < coll.gameObject.GetComponent<Transform>().position.sqrMagnitude ) {
             
             float change = calcCollision(coll.gameObject.GetComponent<playerController>());
 
-            // Both citizens get this callback. Only the one nearer the world origin adds the
-            // popup, so a meeting shows one; with equal distances neither does.
-            if( change != 0 ) // only put feedback on first one to enter
-                if( t.position.sqrMagnitude < coll.gameObject.GetComponent<Transform>().position.sqrMagnitude ) {
-                    DeltaGuiFb deltaGui = gameObject.AddComponent<DeltaGuiFb>();
-                    deltaGui.ParametrizedStart(change);
-                }
+            if( change != 0 ) {
+                DeltaGuiFb deltaGui = gameObject.AddComponent<DeltaGuiFb>();
+                deltaGui.ParametrizedStart(change);
+            }
         }
     }
 
