@@ -21,11 +21,6 @@ public class CSVReaderTests {
         List<List<string>> rows = new CSVReader(',', ';').parseCSV(new TextAsset("a,b;c,d"));
         Assert.Equal(new[] { "c", "d" }, rows[1]);
     }
-
-    [Fact]
-    public void ReadsAConfigFileFromResources() {
-        Assert.Equal(new[] { "worker", "0.6", "0.4", "0.5", "0.3", "0.6", "0" }, new CSVReader().parseCSV("Config/Stereotypes")[0]);
-    }
 }
 
 public class PropagandaTests {

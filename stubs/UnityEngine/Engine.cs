@@ -51,7 +51,7 @@ namespace UnityEngine {
         }
 
         public Ray ScreenPointToRay(Vector3 p) {
-            return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), new Vector3(0, 0, 1));
+            return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)));
         }
     }
 
@@ -83,7 +83,7 @@ namespace UnityEngine {
         public TextureWrapMode wrapMode;
     }
 
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Repeat }
 
     public class Texture2D : Texture {
         private readonly int width;
@@ -135,10 +135,6 @@ namespace UnityEngine {
 
         public void SetTexture(string name, Texture value) {
             properties[name] = value;
-        }
-
-        public Texture GetTexture(string name) {
-            return properties.TryGetValue(name, out object t) ? (Texture) t : null;
         }
     }
 
@@ -267,5 +263,5 @@ namespace UnityEngine {
         public Texture2D background;
     }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal, BoldAndItalic }
 }

@@ -45,13 +45,12 @@ namespace UnityEngine {
         public static Quaternion identity => new Quaternion();
     }
 
+    /// <summary>Only its origin, on the camera's near plane, is read.</summary>
     public struct Ray {
         public Vector3 origin { get; }
-        public Vector3 direction { get; }
 
-        public Ray(Vector3 origin, Vector3 direction) {
+        public Ray(Vector3 origin) {
             this.origin = origin;
-            this.direction = direction;
         }
     }
 
