@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -75,9 +76,9 @@ public class MouseListener : MonoBehaviour
             List<string> values = manager.getPropagandaValues(id);
             Debug.Log(String.Join(";",values.ToArray()));
 
-            // The first five fields of the row become the message. float.Parse uses the current
-            // culture and throws on a bad or missing field.
-            Propaganda p = new Propaganda(float.Parse(values[0]), float.Parse(values[1]), float.Parse(values[2]), float.Parse(values[3]), float.Parse(values[4]));
+            // The first five fields of the row become the message. The config writes decimals with a
+            // dot in any locale; float.Parse throws on a bad or missing field.
+            Propaganda p = new Propaganda(float.Parse(values[0], CultureInfo.InvariantCulture), float.Parse(values[1], CultureInfo.InvariantCulture), float.Parse(values[2], CultureInfo.InvariantCulture), float.Parse(values[3], CultureInfo.InvariantCulture), float.Parse(values[4], CultureInfo.InvariantCulture));
 
 
             // Throw Flyers

@@ -18,7 +18,7 @@ public class Twix : MonoBehaviour {
 	void Update () {
         // Only the explode state on layer 0 leads to destroying this object.
         if( anim.GetCurrentAnimatorStateInfo(0).IsName("explode") ) {
-            if( anim.GetCurrentAnimatorStateInfo(0).length <= anim.GetCurrentAnimatorStateInfo(0).normalizedTime ) {
+            if( 1.0f <= anim.GetCurrentAnimatorStateInfo(0).normalizedTime ) {
                 Destroy(gameObject);
             }
         }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Declaration order matches Propaganda.getByIndex: index 0 is empathy through 4 is fear.
@@ -90,17 +91,17 @@ public class playerController : MonoBehaviour {
         foreach( List<string> line in records ) {
             if( line[0].Equals(type) ) { // found our stereotype
                 prop = new Propaganda();
-                prop.empathy = float.Parse(line[1]);
-                prop.reason = float.Parse(line[2]);
-                prop.greed = float.Parse(line[3]);
-                prop.fun = float.Parse(line[4]);
-                prop.fear = float.Parse(line[5]);
+                prop.empathy = float.Parse(line[1], CultureInfo.InvariantCulture);
+                prop.reason = float.Parse(line[2], CultureInfo.InvariantCulture);
+                prop.greed = float.Parse(line[3], CultureInfo.InvariantCulture);
+                prop.fun = float.Parse(line[4], CultureInfo.InvariantCulture);
+                prop.fear = float.Parse(line[5], CultureInfo.InvariantCulture);
 
 
                 Shader shader2 = Shader.Find("Custom/HSVShader");
                 Renderer rend = GetComponent<Renderer>();
                 rend.material.shader = shader2;
-                rend.material.SetFloat("_HueShift", float.Parse(line[6]));
+                rend.material.SetFloat("_HueShift", float.Parse(line[6], CultureInfo.InvariantCulture));
                 rend.material.SetTexture("_Mask", Resources.Load<Texture2D>("walk_cycle_mask"));
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -110,6 +111,7 @@ public class GameTests {
 
     [Fact]
     public void FlyersReachTheCitizenThereFadeAndCoolDown() {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // the config's dotted decimals read the same here
         StartAlone();
         playerController worker = Citizen(0, 0, 0);
         Host.Click(400, 300);
@@ -151,8 +153,9 @@ public class GameTests {
         StartAlone();
         hud.SelectVector_Tweet();
         GameObject.Find("MouseListener").GetComponent<MouseListener>().tweet_Prefab.GetComponent<Flyer_Explosion>().lifetime = 5;
+        GameObject.Find("MouseListener").GetComponent<MouseListener>().tweet_Prefab.GetComponent<Animator>().stateLength = 2;
         Host.Click(400, 300);
-        Host.Wait(0.95f);
+        Host.Wait(1.95f);
         Assert.Equal(4, All("tweet(Clone)").Length);
         Host.Wait(0.1f);
         Assert.Empty(All("tweet(Clone)"));
