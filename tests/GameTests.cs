@@ -152,8 +152,9 @@ public class GameTests {
     public void TwixRemovesATweetOnceItsExplodeAnimationHasPlayed() {
         StartAlone();
         hud.SelectVector_Tweet();
-        GameObject.Find("MouseListener").GetComponent<MouseListener>().tweet_Prefab.GetComponent<Flyer_Explosion>().lifetime = 5;
-        GameObject.Find("MouseListener").GetComponent<MouseListener>().tweet_Prefab.GetComponent<Animator>().stateLength = 2;
+        GameObject tweet = GameObject.Find("MouseListener").GetComponent<MouseListener>().tweet_Prefab;
+        tweet.GetComponent<Flyer_Explosion>().lifetime = 5;
+        tweet.GetComponent<Animator>().stateLength = 2;
         Host.Click(400, 300);
         Host.Wait(1.95f);
         Assert.Equal(4, All("tweet(Clone)").Length);
