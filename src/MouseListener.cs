@@ -68,7 +68,7 @@ public class MouseListener : MonoBehaviour
             nextFire = Time.time + fireCooldown;
 
             // Create ray from mouse 
-            Ray mousePos = Camera.main.ScreenPointToRay(Input.mousePosition);
+            Ray mouseRay = Camera.main.ScreenPointToRay(Input.mousePosition);
 
             // Get selected prop ID
             int id = this.PlayerHUD.GetComponent<PlayerHUD>().selectedPropaganda;
@@ -94,7 +94,7 @@ public class MouseListener : MonoBehaviour
                 GameObject paper_Prefab = Resources.Load<GameObject>("paper-anim");
 
                 for(int i = 0; i < 20; i++) {
-                    GameObject obj = (GameObject) Instantiate(paper_Prefab, mousePos.origin, Quaternion.identity);
+                    GameObject obj = (GameObject) Instantiate(paper_Prefab, mouseRay.origin, Quaternion.identity);
                     // With pushBase 0.02, each axis gets a force between -0.01 and 0.01.
                     obj.GetComponent<Rigidbody2D>().AddForce(new Vector2((UnityEngine.Random.value - 0.5f) * pushBase, (UnityEngine.Random.value - 0.5f) * pushBase));
 
@@ -105,7 +105,7 @@ public class MouseListener : MonoBehaviour
                 }
 
                 // Spawn the explosion that carries the propaganda
-                GameObject instantiatedPrefab = (GameObject) Instantiate(flyer_Prefab, mousePos.origin, Quaternion.identity);
+                GameObject instantiatedPrefab = (GameObject) Instantiate(flyer_Prefab, mouseRay.origin, Quaternion.identity);
                 instantiatedPrefab.GetComponent<Flyer_Explosion>().propaganda = p;
             }
 
@@ -116,24 +116,24 @@ public class MouseListener : MonoBehaviour
 
                 manager.playSound(1);
 
-                GameObject tofw = (GameObject) Instantiate(tweet_Prefab, mousePos.origin, Quaternion.identity);
-                GameObject tors = (GameObject) Instantiate(tweet_Prefab, mousePos.origin, Quaternion.identity);
-                GameObject tox = (GameObject) Instantiate(tweet_Prefab, mousePos.origin, Quaternion.identity);
-                GameObject toa = (GameObject) Instantiate(tweet_Prefab, mousePos.origin, Quaternion.identity);
+                GameObject upLeft = (GameObject) Instantiate(tweet_Prefab, mouseRay.origin, Quaternion.identity);
+                GameObject upRight = (GameObject) Instantiate(tweet_Prefab, mouseRay.origin, Quaternion.identity);
+                GameObject downRight = (GameObject) Instantiate(tweet_Prefab, mouseRay.origin, Quaternion.identity);
+                GameObject downLeft = (GameObject) Instantiate(tweet_Prefab, mouseRay.origin, Quaternion.identity);
 
                 // These two move left (x = -3), so their sprites are flipped to face that way.
-                tofw.GetComponent<SpriteRenderer>().flipX = true;
-                toa.GetComponent<SpriteRenderer>().flipX = true;
+                upLeft.GetComponent<SpriteRenderer>().flipX = true;
+                downLeft.GetComponent<SpriteRenderer>().flipX = true;
 
-                GameObject[] objs = new GameObject[] {tofw, tors, tox, toa};
+                GameObject[] objs = new GameObject[] {upLeft, upRight, downRight, downLeft};
                 foreach(GameObject o in objs)
                     o.GetComponent<Flyer_Explosion>().propaganda = p;
 
                 // The four tweets fly out along the diagonals at equal speed.
-                tofw.GetComponent<Rigidbody2D>().velocity = new Vector2(-3, 3);
-                tors.GetComponent<Rigidbody2D>().velocity = new Vector2(3, 3);
-                tox.GetComponent<Rigidbody2D>().velocity = new Vector2(3, -3);
-                toa.GetComponent<Rigidbody2D>().velocity = new Vector2(-3, -3);
+                upLeft.GetComponent<Rigidbody2D>().velocity = new Vector2(-3, 3);
+                upRight.GetComponent<Rigidbody2D>().velocity = new Vector2(3, 3);
+                downRight.GetComponent<Rigidbody2D>().velocity = new Vector2(3, -3);
+                downLeft.GetComponent<Rigidbody2D>().velocity = new Vector2(-3, -3);
             }
 
             // Throw Lobbyists
@@ -142,7 +142,7 @@ public class MouseListener : MonoBehaviour
                 manager.playSound(2);
 
                 GameObject walk_Prefab = Resources.Load<GameObject>("walking_man");
-                GameObject instantiatedPrefab = (GameObject)Instantiate(walk_Prefab, mousePos.origin, Quaternion.identity);
+                GameObject instantiatedPrefab = (GameObject)Instantiate(walk_Prefab, mouseRay.origin, Quaternion.identity);
                 instantiatedPrefab.GetComponent<playerController>().ParametrizedStart(Shader.Find("Custom/WhiteJacketShader"), p);
                 instantiatedPrefab.GetComponent<playerController>().delta = 25;
             }
