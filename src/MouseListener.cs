@@ -55,7 +55,7 @@ public class MouseListener : MonoBehaviour
             {
                 Color c = p.GetComponent<Renderer>().material.color;
                 // Fades from 1 to 0. With 0.375 s left, alpha is 0.5. Keep 0.75 equal to the
-                // lifetime set at 158 and 217.
+                // lifetime set in the field and on each throw.
                 c.a = paperLifetime / 0.75f;
                 p.GetComponent<Renderer>().material.SetColor("_Color", c);
             } 
@@ -84,7 +84,7 @@ public class MouseListener : MonoBehaviour
             // Throw Flyers
             if ((int)this.PlayerHUD.GetComponent<PlayerHUD>().selectedVector == Flyer)
             {
-                manager.playSound(0);
+                manager.playSound(Flyer);
 
                 paperLifetime = 0.75f;
                 // The one-second cooldown outlasts the 0.75 s paper lifetime, so the previous
@@ -114,7 +114,7 @@ public class MouseListener : MonoBehaviour
             if (this.PlayerHUD.GetComponent<PlayerHUD>().selectedVector == vectors.tweet)
             {
 
-                manager.playSound(1);
+                manager.playSound(Twitter);
 
                 GameObject upLeft = (GameObject) Instantiate(tweet_Prefab, mouseRay.origin, Quaternion.identity);
                 GameObject upRight = (GameObject) Instantiate(tweet_Prefab, mouseRay.origin, Quaternion.identity);
@@ -139,7 +139,7 @@ public class MouseListener : MonoBehaviour
             // Throw Lobbyists
             if (this.PlayerHUD.GetComponent<PlayerHUD>().selectedVector == vectors.lobbyist)
             {
-                manager.playSound(2);
+                manager.playSound(Lobbyist);
 
                 GameObject walk_Prefab = Resources.Load<GameObject>("walking_man");
                 GameObject instantiatedPrefab = (GameObject)Instantiate(walk_Prefab, mouseRay.origin, Quaternion.identity);
