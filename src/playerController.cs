@@ -41,15 +41,15 @@ public class playerController : MonoBehaviour {
     /// </summary>
     private void initStyles() {
         styles = new List<GUIStyle>();
-        Color[] colors1 = {Color.white, Color.red, Color.blue, Color.green, Color.cyan, Color.black};
-        foreach( Color col in colors1 ) {
-            Texture2D t1 = new Texture2D (1, 1);
-            t1.SetPixel(0, 0, col);
-            t1.wrapMode = TextureWrapMode.Repeat;
-            t1.Apply();
-            GUIStyle s1 = new GUIStyle();
-            s1.normal.background = t1;
-            styles.Add(s1);
+        Color[] colors = {Color.white, Color.red, Color.blue, Color.green, Color.cyan, Color.black};
+        foreach( Color col in colors ) {
+            Texture2D texture = new Texture2D (1, 1);
+            texture.SetPixel(0, 0, col);
+            texture.wrapMode = TextureWrapMode.Repeat;
+            texture.Apply();
+            GUIStyle style = new GUIStyle();
+            style.normal.background = texture;
+            styles.Add(style);
         }   
     }
     /// <summary>
@@ -98,9 +98,9 @@ public class playerController : MonoBehaviour {
                 prop.fear = float.Parse(line[5], CultureInfo.InvariantCulture);
 
 
-                Shader shader2 = Shader.Find("Custom/HSVShader");
+                Shader shader = Shader.Find("Custom/HSVShader");
                 Renderer rend = GetComponent<Renderer>();
-                rend.material.shader = shader2;
+                rend.material.shader = shader;
                 rend.material.SetFloat("_HueShift", float.Parse(line[6], CultureInfo.InvariantCulture));
                 rend.material.SetTexture("_Mask", Resources.Load<Texture2D>("walk_cycle_mask"));
             }
@@ -279,7 +279,7 @@ public class playerController : MonoBehaviour {
     public void OnGUI() {
         if(showGui)
         {
-            Vector3 screenPos = cam.WorldToScreenPoint(new Vector3(t.position.x, t.position.y, t.position.z));
+            Vector3 screenPos = cam.WorldToScreenPoint(t.position);
             GUI.Box(new Rect(screenPos.x-22, Screen.height - screenPos.y-(16+18), 40, 20), "");
             GUI.Label(new Rect(screenPos.x-18, Screen.height - screenPos.y-(14+16), 32, 12), "", styles[0]); // white
             GUI.Label(new Rect(screenPos.x-17, Screen.height - screenPos.y-13-16, 30*prop.empathy, 2), "", styles[1]); // red
